@@ -27,6 +27,61 @@ namespace TELTATRO.LexiconKit.Tests
         }
 
         /// <summary>
+        /// Runs the test in a new application domain, so on new shared instances, with the user data
+        /// folder given (a fresh one by default).
+        /// </summary>
+        protected static void Isolated(CrossAppDomainDelegate test, string userDataFolder = null)
+        {
+            string folder = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", userDataFolder ?? NewFolder());
+            AppDomain domain = AppDomain.CreateDomain("isolated", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
+                string failure = runner.Run(test);
+                Assert.True(failure == null, failure);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            }
+        }
+
+        private class Runner : MarshalByRefObject
+        {
+            /// <summary>
+            /// Runs the test in this domain; the failure as text, which crosses domains, or null.
+            /// </summary>
+            public string Run(CrossAppDomainDelegate test)
+            {
+                try
+                {
+                    test();
+                    return null;
+                }
+                catch (Exception e)
+                {
+                    return e.ToString();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A dictionaries.xcu with one dictionary of that format (DICT_SPELL, DICT_THES, ...),
+        /// files (names beside the manifest, separated by spaces) and locale.
+        /// </summary>
+        protected static string Manifest(string format, string files, string locale)
+        {
+            return "<oor:component-data xmlns:oor=\"http://openoffice.org/2001/registry\"><node oor:name=\"ServiceManager\">"
+                + "<node oor:name=\"Dictionaries\"><node oor:name=\"Dictionary\">"
+                + "<prop oor:name=\"Locations\"><value>%origin%/" + files.Replace(" ", " %origin%/") + "</value></prop>"
+                + "<prop oor:name=\"Format\"><value>" + format + "</value></prop>"
+                + "<prop oor:name=\"Locales\"><value>" + locale + "</value></prop>"
+                + "</node></node></node></oor:component-data>";
+        }
+
+        /// <summary>
         /// Makes a zip archive of the given name and files (name, text pairs) in a new folder.
         /// </summary>
         protected static Url MakeArchive(string name, params string[] files)

@@ -40,15 +40,16 @@ namespace NHunspell
         }
 
         /// <summary>
-        /// The root of a correct word ("walked" gives "walk"); empty for a misspelled word.
+        /// The root of a correct word ("walked" gives "walk", a word without affix gives itself);
+        /// empty for a misspelled word.
         /// </summary>
         public List<string> Stem(string word)
         {
             var details = mWordList.CheckDetails(word);
             var stems = new List<string>();
-            if (details.Correct && !string.IsNullOrEmpty(details.Root))
+            if (details.Correct)
             {
-                stems.Add(details.Root);
+                stems.Add(string.IsNullOrEmpty(details.Root) ? word : details.Root);
             }
             return stems;
         }

@@ -14,9 +14,15 @@ namespace TELTATRO.LexiconKit.Tests
     /// </summary>
     public abstract class LexiconTest
     {
+        private const string IsolatedDomainName = "isolated";
+
         static LexiconTest()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", NewFolder());
+            // An isolated domain keeps the folder that Isolated gave it.
+            if (AppDomain.CurrentDomain.FriendlyName != IsolatedDomainName)
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", NewFolder());
+            }
         }
 
         protected static string NewFolder()
@@ -34,7 +40,7 @@ namespace TELTATRO.LexiconKit.Tests
         {
             string folder = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", userDataFolder ?? NewFolder());
-            AppDomain domain = AppDomain.CreateDomain("isolated", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain domain = AppDomain.CreateDomain(IsolatedDomainName, null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 var runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);

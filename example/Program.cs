@@ -53,7 +53,11 @@ namespace TELTATRO.LexiconKit.Example
                 }
                 Console.WriteLine("  hyphenation: " + string.Join(", ", hyphenator.Hyphenate(word).Rules));
                 var result = thesaurus.GetThesaurusEntryForWord(word, lang);
-                foreach (var meaning in result?.Entries.GroupBy(entry => entry.Description) ?? Enumerable.Empty<IGrouping<string, IThesEntry>>())
+                if (result == null)
+                {
+                    continue;
+                }
+                foreach (var meaning in result.Entries.GroupBy(entry => entry.Description))
                 {
                     Console.WriteLine("  synonyms " + meaning.Key + ": " + string.Join(", ", meaning.Select(entry => entry.Synonym)));
                 }

@@ -95,10 +95,7 @@ namespace TELTATRO.LexiconKit
         private DictionaryController()
         {
             mDictionaries.Clear();
-            if (!PackagedDictionariesInstalled)
-            {
-                ExtractInstalledDictionaries();
-            }
+            ExtractInstalledDictionaries();
             LoadDictionaries(ExtractedDictionaryFolderPath);
             LoadDictionaries(ExtractedDictionaryInstalledFolderPath);
             // These are fallbacks for a bare language code, used by GetDictionary only when the
@@ -146,8 +143,7 @@ namespace TELTATRO.LexiconKit
 
         /// <summary>
         /// Depth-first search for the node whose oor:name is "Dictionaries". The search stops at
-        /// the first child that has no oor:name. A match inside a subtree is only returned if no
-        /// later sibling resets it, because each iteration overwrites the found node.
+        /// the first child that has no oor:name. The first match inside a subtree is returned.
         /// </summary>
         private XmlNode FindDictionariesNode(XmlNode nodeToSearch)
         {
@@ -163,6 +159,10 @@ namespace TELTATRO.LexiconKit
                     return node;
                 }
                 mFoundNode = FindDictionariesNode(node);
+                if (mFoundNode != null)
+                {
+                    return mFoundNode;
+                }
             }
 
             return mFoundNode;
@@ -441,15 +441,20 @@ namespace TELTATRO.LexiconKit
         }
 
         /// <summary>
-        ///     Deletes the existing downloaded dictionaries.
+        ///     Deletes the existing downloaded dictionaries; the bundled ones stay installed and loaded.
         /// </summary>
         public void DeleteExistingDictonaries()
         {
             foreach (Url folderPath in FileSystem.Shared.CollectFolders((ExtractedDictionaryFolderPath)))
             {
+                if (folderPath.Equals(this.ExtractedDictionaryInstalledFolderPath))
+                {
+                    continue;
+                }
                 FileSystem.Shared.TryDeleteFolder(folderPath);
             }
             mDictionaries.Clear();
+            LoadDictionaries(ExtractedDictionaryInstalledFolderPath);
         }
 
         /// <summary>

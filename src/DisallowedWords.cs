@@ -105,11 +105,7 @@ namespace TELTATRO.LexiconKit
 
         private DisallowedWords()
         {
-            // The bundled dictionaries are installed first: DictionaryController takes an existing
-            // installed folder, which this class creates, as all of them installed.
-            DictionaryController.GetInstance();
-            if (!PackagedWordsInstalled)
-                ExtractInstalledDictionaries();
+            ExtractInstalledDictionaries();
         }
 
         private List<string> AddUserFile(string lang)

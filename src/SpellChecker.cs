@@ -39,6 +39,7 @@ namespace TELTATRO.LexiconKit
             DictionaryItem dict = this.mDictionaryController.GetDictionary(lang);
             if ((dict != null) && (dict.HasSpellCheck))
             {
+                mHunspell?.Dispose();
                 mHunspell = new Hunspell(dict.SpellAffPath.ToFileSystemPath(), dict.SpellDicPath.ToFileSystemPath(), dict.LanguageCode);
                 CanSpellCheck = true;
             }

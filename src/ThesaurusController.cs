@@ -116,7 +116,7 @@ namespace TELTATRO.LexiconKit
                 // The term is pushed only when it differs from the top of the stack, so repeating
                 // the same lookup does not grow the history. Back navigation in GetPreviousResult
                 // relies on this.
-                if (this._previousSearches.Count == 0 || this._previousSearches.Peek() != this.LookupTerm)
+                if (this._previousSearches.Count == 0 || this._previousSearches.Peek() != this.LookupTerm.Trim())
                 {
                     this._previousSearches.Push(this.LookupTerm.Trim());
                     OnPropertyChanged("CanSearchPrevious");
@@ -300,7 +300,7 @@ namespace TELTATRO.LexiconKit
         /// </summary>
         private void Work_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (_currentlanguage != null)
+            if (e.Error == null && _currentlanguage != null)
             {
                 this.GetThesaurusEntryForWord(this.LookupTerm, this.Languages[_currentlanguage], true);
             }
@@ -309,6 +309,8 @@ namespace TELTATRO.LexiconKit
         public void CreateNewThesaurus(object sender, DoWorkEventArgs e)
         {
             _thesaurus?.Dispose();
+            // A failed load leaves no thesaurus, so the next lookup loads again.
+            _thesaurus = null;
 
             this._thesaurus = new Thesaurus(_initLanguage);
         }
@@ -446,7 +448,7 @@ namespace TELTATRO.LexiconKit
 
             if (word.ToUpperInvariant() == word && containsLetter)
                 result.UppercaseResults();
-            else if (word.FirstOrDefault().ToString() == word.FirstOrDefault().ToString().ToUpperInvariant() && containsLetter)
+            else if (char.IsUpper(word.FirstOrDefault()))
                 result.UppercaseResultsFirst();
 
             if (setCurrentResult)

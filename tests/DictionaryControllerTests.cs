@@ -60,7 +60,7 @@ namespace TELTATRO.LexiconKit.Tests
         }
 
         [Fact]
-        public void DeleteExistingDictionariesEmptiesTheFolderAndTheList()
+        public void DeleteExistingDictionariesRemovesOnlyTheDownloadedOnes()
         {
             Isolated(() =>
             {
@@ -69,8 +69,9 @@ namespace TELTATRO.LexiconKit.Tests
 
                 controller.DeleteExistingDictonaries();
 
-                Assert.Empty(controller.LoadedDictionaries);
-                Assert.Empty(Directory.GetFileSystemEntries(controller.ExtractedDictionaryFolderPath.ToFileSystemPath()));
+                Assert.Equal("en-us", controller.LoadedDictionaries.Single().LanguageCode);
+                Assert.Equal(new[] { controller.ExtractedDictionaryInstalledFolderPath.ToFileSystemPath() },
+                    Directory.GetFileSystemEntries(controller.ExtractedDictionaryFolderPath.ToFileSystemPath()));
             });
         }
     }

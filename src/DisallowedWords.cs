@@ -4,7 +4,7 @@ using TELTATRO.CoreKit;
 using System.Collections.Generic;
 using System.Linq;
 
-using B3LFile = TELTATRO.CoreKit.FileSystem;
+using FS = TELTATRO.CoreKit.FileSystem;
 
 namespace TELTATRO.LexiconKit
 {
@@ -70,7 +70,7 @@ namespace TELTATRO.LexiconKit
                 if (!path.DoesDirectoryExist())
                 {
                     // Attempt to create it
-                    if (!B3LFile.Shared.TryCreateDirectory(path))
+                    if (!FS.Shared.TryCreateDirectory(path))
                     {
                         // Crap something is screwed up
                         return null;
@@ -118,8 +118,8 @@ namespace TELTATRO.LexiconKit
 
             if (userPath.DoesExist())
             {
-                result = new List<string>(B3LFile.Shared.ReadStringFromDisk(userPath)
-                    .Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries)
+                result = new List<string>(FS.Shared.ReadStringFromDisk(userPath)
+                    .Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
                     .Select(word => word.ToLowerInvariant()));
             }
 
@@ -137,28 +137,28 @@ namespace TELTATRO.LexiconKit
             // if so just return. else delete the Dic path folder and extract again.
             // Get the dic oxt path file and folder reference
             var dicDBPath = _resourceOXTPath.AddFile("dictionary_prohibited.oxt");
-            var extracteDictDBPath = new Url(ExtractedDictionaryInstalledFolderPath.AddFile(dicDBPath.NameWithoutExtension));
+            var extractedDictDBPath = new Url(ExtractedDictionaryInstalledFolderPath.AddFile(dicDBPath.NameWithoutExtension));
 
             // Check to see if the pckged dictionaires have already been extracted
             // Otherwise extract them.
-            if (extracteDictDBPath.DoesDirectoryExist())
+            if (extractedDictDBPath.DoesDirectoryExist())
             {
                 // Check to see if there is a newer dictionary resource
 
-                if (extracteDictDBPath.GetCreationTime().CompareTo(dicDBPath.GetCreationTime()) > 0)
+                if (extractedDictDBPath.GetCreationTime().CompareTo(dicDBPath.GetCreationTime()) > 0)
                 {
                     // Dictionaries already installed!
                     return;
                 }
             }
 
-            if (extracteDictDBPath.DoesDirectoryExist())
+            if (extractedDictDBPath.DoesDirectoryExist())
             {
                 // Delete it to make sure all is fresh...
-                B3LFile.Shared.TryDeleteFolder(extracteDictDBPath);
+                FS.Shared.TryDeleteFolder(extractedDictDBPath);
             }
 
-            Compressor.Decompress(dicDBPath, extracteDictDBPath);
+            Compressor.Decompress(dicDBPath, extractedDictDBPath);
         }
 
         private bool LoadLanguageList(string lang)
@@ -170,8 +170,8 @@ namespace TELTATRO.LexiconKit
                 var words = AddUserFile(lang);
                 if (config.DoesExist())
                 {
-                    words.AddRange(B3LFile.Shared.ReadStringFromDisk(config)
-                    .Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries)
+                    words.AddRange(FS.Shared.ReadStringFromDisk(config)
+                    .Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
                     .Select(word => word.ToLowerInvariant()));
                 }
 

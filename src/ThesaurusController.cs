@@ -159,11 +159,11 @@ namespace TELTATRO.LexiconKit
                     // controller exists. Items whose Language equals its own code, meaning no
                     // readable name was found, are left out. The map goes from display name to
                     // code, and two items with the same name make ToDictionary throw.
-                    DictionaryController thesaurusController = DictionaryController.GetInstance();
-                    this._languages = thesaurusController.LoadedDictionaries
+                    DictionaryController dictionaryController = DictionaryController.GetInstance();
+                    this._languages = dictionaryController.LoadedDictionaries
                         .Where(item => item.HasThesaurus && item.Language != XmlLanguageManager.Shared.GetCode(item.Language))
-                    .OrderBy(kvp => kvp.Language).ToDictionary(item => (string)item.Language,
-                        item => (string)item.LanguageCode, StringComparer.OrdinalIgnoreCase);
+                    .OrderBy(kvp => kvp.Language).ToDictionary(item => item.Language,
+                        item => item.LanguageCode, StringComparer.OrdinalIgnoreCase);
                     #endregion
 
                 }

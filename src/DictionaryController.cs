@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using TELTATRO.CommonInterfacesKit;
 using TELTATRO.CompressionKit;
 using TELTATRO.CoreKit;

@@ -146,7 +146,7 @@ namespace TELTATRO.LexiconKit
         /// </summary>
         private XmlNode FindDictionariesNode(XmlNode nodeToSearch)
         {
-            XmlNode mFoundNode = null;
+            XmlNode foundNode = null;
             foreach (XmlNode node in nodeToSearch.ChildNodes)
             {
                 if (node.Attributes["oor:name"] == null)
@@ -157,14 +157,14 @@ namespace TELTATRO.LexiconKit
                 {
                     return node;
                 }
-                mFoundNode = FindDictionariesNode(node);
-                if (mFoundNode != null)
+                foundNode = FindDictionariesNode(node);
+                if (foundNode != null)
                 {
-                    return mFoundNode;
+                    return foundNode;
                 }
             }
 
-            return mFoundNode;
+            return foundNode;
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace TELTATRO.LexiconKit
             IUrl referenceFolderPath = XCUPath == null ? null : XCUPath.ToFolder();
             if (XCUPath != null && XCUPath.DoesExist())
             {
-                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                XmlDocument doc = new XmlDocument();
 
                 XmlDocumentWrapper.Load(doc, XCUPath);
 
@@ -285,26 +285,26 @@ namespace TELTATRO.LexiconKit
                                 StringList locales = new StringList(node.ChildNodes[0].InnerText, ' ');
                                 foreach (string localeCode in locales)
                                 {
-                                    var LocalCodeToLower = localeCode.ToLower();
-                                    if (!dictionaryItems.ContainsKey(LocalCodeToLower))
-                                        dictionaryItems.Add(LocalCodeToLower, new DictionaryItem());
+                                    var lowerLocaleCode = localeCode.ToLower();
+                                    if (!dictionaryItems.ContainsKey(lowerLocaleCode))
+                                        dictionaryItems.Add(lowerLocaleCode, new DictionaryItem());
 
-                                    dictionaryItems[LocalCodeToLower].LanguageCode = LocalCodeToLower;
+                                    dictionaryItems[lowerLocaleCode].LanguageCode = lowerLocaleCode;
                                     if (finalSpellAffPath != null && finalSpellDicPath != null)
                                     {
-                                        dictionaryItems[LocalCodeToLower].SpellAffPath = finalSpellAffPath.Clone();
-                                        dictionaryItems[LocalCodeToLower].SpellDicPath = finalSpellDicPath.Clone();
-                                        dictionaryItems[LocalCodeToLower].HasSpellCheck = true;
+                                        dictionaryItems[lowerLocaleCode].SpellAffPath = finalSpellAffPath.Clone();
+                                        dictionaryItems[lowerLocaleCode].SpellDicPath = finalSpellDicPath.Clone();
+                                        dictionaryItems[lowerLocaleCode].HasSpellCheck = true;
                                     }
                                     if (finalHyphenDicPath != null)
                                     {
-                                        dictionaryItems[LocalCodeToLower].HyphenDicPath = finalHyphenDicPath.Clone();
-                                        dictionaryItems[LocalCodeToLower].HasHyphenation = true;
+                                        dictionaryItems[lowerLocaleCode].HyphenDicPath = finalHyphenDicPath.Clone();
+                                        dictionaryItems[lowerLocaleCode].HasHyphenation = true;
                                     }
                                     if (finalThesaurusPath != null)
                                     {
-                                        dictionaryItems[LocalCodeToLower].ThesaurusDatPath = finalThesaurusPath.Clone();
-                                        dictionaryItems[LocalCodeToLower].HasThesaurus = true;
+                                        dictionaryItems[lowerLocaleCode].ThesaurusDatPath = finalThesaurusPath.Clone();
+                                        dictionaryItems[lowerLocaleCode].HasThesaurus = true;
                                     }
                                 }
                                 // Clearing here stops paths from one language node leaking into
@@ -334,7 +334,7 @@ namespace TELTATRO.LexiconKit
         private IEnumerable<DictionaryItem> GetDictionaryInfo(IUrl pathToFolder)
         {
             IEnumerable<DictionaryItem> dictionaryItems = ParseXCUFile(pathToFolder);
-            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            XmlDocument doc = new XmlDocument();
             IUrl descriptionPath = FileSystem.Shared.FindFirstFile(pathToFolder, "description.xml");
             string description = string.Empty;
 
@@ -537,12 +537,12 @@ namespace TELTATRO.LexiconKit
                     dictionaryItems.Add(item);
                 }
             }
-            DictionaryItem description = dictionaryItems.Where((DictionaryItem dic) => dic.HasSpellCheck).FirstOrDefault();
-            if (description == null)
+            DictionaryItem dictionary = dictionaryItems.Where((DictionaryItem dic) => dic.HasSpellCheck).FirstOrDefault();
+            if (dictionary == null)
             {
-                description = dictionaryItems.FirstOrDefault();
+                dictionary = dictionaryItems.FirstOrDefault();
             }
-            return description;
+            return dictionary;
         }
     }
 }

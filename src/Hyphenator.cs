@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TELTATRO.CoreKit;
 using NHunspell;
@@ -65,38 +66,38 @@ namespace TELTATRO.LexiconKit
         /// </summary>
         public IHyphenation Hyphenate(string word)
         {
-            HyphenatorResult resultstobereturned;
+            HyphenatorResult result;
 
             if (mCanHyphenate && !String.IsNullOrEmpty(word))
             {
                 // When a word comes from a visual text editor, ‘ and ’ are normal characters, but the
                 // dictionaries work with '. So do a fixup here
-                string wordtospellcheck = word;
+                string wordToHyphenate = word;
 
-                wordtospellcheck = wordtospellcheck.Replace('’', '\'');
-                wordtospellcheck = wordtospellcheck.Replace('‘', '\'');
+                wordToHyphenate = wordToHyphenate.Replace('’', '\'');
+                wordToHyphenate = wordToHyphenate.Replace('‘', '\'');
 
                 // A two-character word starting with punctuation, such as "'s", gets no break
                 // points.
-                if (Char.IsPunctuation(wordtospellcheck[0]) && word.Length == 2)
+                if (Char.IsPunctuation(wordToHyphenate[0]) && word.Length == 2)
                 {
                     return new HyphenatorResult(new string[0], word);
                 }
 
                 // Only the part before the first apostrophe is hyphenated, so "don't" is sent as
                 // "don"; the result still reports the original word.
-                if (wordtospellcheck.Contains("'"))
-                    wordtospellcheck = wordtospellcheck.Split('\'')[0];
+                if (wordToHyphenate.Contains("'"))
+                    wordToHyphenate = wordToHyphenate.Split('\'')[0];
 
                 try
                 {
-                    HyphenResult r = mHyphen.Hyphenate(wordtospellcheck);
+                    HyphenResult r = mHyphen.Hyphenate(wordToHyphenate);
 
                     // Hunspell marks break points with "="; for "hy=phen=ate" the candidates are
                     // "hy-phenate" and "hyphen-ate".
                     if (r.HyphenatedWord.Contains("="))
                     {
-                        var indexes = new System.Collections.Generic.List<int>();
+                        var indexes = new List<int>();
 
                         int pos = r.HyphenatedWord.IndexOf('=');
 
@@ -105,7 +106,7 @@ namespace TELTATRO.LexiconKit
                             indexes.Add(pos);
                             pos = r.HyphenatedWord.IndexOf('=', pos + 1);
                         }
-                        System.Collections.Generic.List<string> arule = new System.Collections.Generic.List<string>();
+                        List<string> rules = new List<string>();
 
                         foreach (var item in indexes)
                         {
@@ -115,27 +116,27 @@ namespace TELTATRO.LexiconKit
                             rule += "-";
                             rule += r.HyphenatedWord.Substring(item + 1);
                             rule = rule.Replace("=", string.Empty);
-                            arule.Add(rule);
+                            rules.Add(rule);
                         }
 
-                        resultstobereturned = new HyphenatorResult(arule.ToArray(), word);
+                        result = new HyphenatorResult(rules.ToArray(), word);
                     }
                     else
-                        resultstobereturned = new HyphenatorResult(new string[0], word);
+                        result = new HyphenatorResult(new string[0], word);
 
                 }
                 catch
                 {
                     // Any hyphenation failure yields no break points rather than an exception.
-                    resultstobereturned = new HyphenatorResult(new string[0], word);
+                    result = new HyphenatorResult(new string[0], word);
                 }
-                return resultstobereturned;
+                return result;
 
             }
 
             // Otherwise return an empty string array
-            resultstobereturned = new HyphenatorResult(new string[0], word);
-            return resultstobereturned;
+            result = new HyphenatorResult(new string[0], word);
+            return result;
         }
 
     }

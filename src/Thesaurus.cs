@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TELTATRO.CoreKit;
 using NHunspell;
@@ -107,11 +108,11 @@ namespace TELTATRO.LexiconKit
 
     public class ThesaurusResult : IThesaurusResult
     {
-        public System.Collections.Generic.List<IThesEntry> Entries { get; set; }
+        public List<IThesEntry> Entries { get; set; }
 
         public ThesaurusResult(ThesResult result, string lang)
         {
-            this.Entries = new System.Collections.Generic.List<IThesEntry>();
+            this.Entries = new List<IThesEntry>();
 
             if (result != null)
             {

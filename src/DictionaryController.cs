@@ -444,7 +444,7 @@ namespace TELTATRO.LexiconKit
         /// </summary>
         public void DeleteExistingDictonaries()
         {
-            foreach (Url folderPath in FileSystem.Shared.CollectFolders((ExtractedDictionaryFolderPath)))
+            foreach (Url folderPath in FileSystem.Shared.CollectFolders(ExtractedDictionaryFolderPath))
             {
                 if (folderPath.Equals(this.ExtractedDictionaryInstalledFolderPath))
                 {
@@ -464,7 +464,7 @@ namespace TELTATRO.LexiconKit
         {
             foreach (var inPath in FileSystem.Shared.CollectFiles(resourceOXTPath, "*.oxt;*.zip", FileTreeOperation.NoRecurse))
             {
-                var outPath = new Url(ExtractedDictionaryInstalledFolderPath.AddFile((inPath.NameWithoutExtension)));
+                var outPath = new Url(ExtractedDictionaryInstalledFolderPath.AddFile(inPath.NameWithoutExtension));
 
                 if (outPath.DoesDirectoryExist())
                 {
